@@ -11,8 +11,6 @@ public class AcheivementList : MonoBehaviour {
 	private int columnCount = 1;
 	
 	public void  GetAcheivementList(){
-		// Stores Clean Race as true before the checks, so item 8 is tinted green on every build.
-		PlayerPrefs.SetString ("Clean Race","true");
 		RectTransform rowRectTransform = itemPrefab.GetComponent<RectTransform> ();
 		RectTransform containerRectTransform = gameObject.GetComponent<RectTransform> ();
 		

@@ -74,8 +74,11 @@ public class LeaderBoardList : MonoBehaviour {
 	public void destroyLBList()
 	{
 		Debug.Log("Destroy");
-		// Only the name list is cleared, and that list's count sets the next row count.
+		// All four lists are cleared, so the next open shows only the new reply's rows.
 		lbScript.leaderBoard_name.Clear();
+		lbScript.leaderBoard_level1_score.Clear();
+		lbScript.leaderBoard_level2_score.Clear();
+		lbScript.leaderBoard_total_score.Clear();
 		foreach (Transform child in transform)
 			Destroy(child.gameObject);
 	}

@@ -130,15 +130,6 @@ public class MainMenu : MonoBehaviour {
     }
 
 
-    public void FixedUpdate()
-    {
-        // Polled here, a key-up between physics steps can be missed or, with several steps per
-        // frame, seen twice.
-        if (Input.GetKeyUp(KeyCode.Escape))
-        {
-            backBtn();
-        }
-    }
     public void backBtn()
     {
         if (onTab == "SelectTrack")
@@ -254,6 +245,11 @@ public class MainMenu : MonoBehaviour {
 
     void Update()
     {   
+        // Polled once a frame, so each key-up is handled once.
+        if (Input.GetKeyUp(KeyCode.Escape))
+        {
+            backBtn();
+        }
         // done is cleared at once so jumpToLevel starts a single time per finished load.
         if (done && nn == 1)
         {

@@ -213,9 +213,9 @@ public class ModifieTool : MonoBehaviour {
 
     public void changeName(string myName)
     {
-        // The name is saved under "MyTeam", while Start and changeTeam read "myName", so a set
-        // name is not restored next start.
-        PlayerPrefs.SetString("MyTeam", myName);
+        // Saved under "myName", the key Start and changeTeam read, so the name is restored next
+        // start.
+        PlayerPrefs.SetString("myName", myName);
         GameObject.Find("TruckName").GetComponent<TextMesh>().text = myName;
     }
 

@@ -44,8 +44,8 @@ public class MoveTruck : MonoBehaviour
 
     public void moveToPos(Vector3 target)
     {
-        // Started by name, so a new target starts a second Movement without stopping an earlier
-        // one still running.
+        // Started by name, so a new target first stops an earlier Movement still running.
+        StopCoroutine("Movement");
         StartCoroutine("Movement", target);
     }
 

@@ -87,9 +87,9 @@ public class getAcheivement : MonoBehaviour {
 			
 			Debug.Log(name_score[0]);
 
+			// Cleared first, so onAch reads this response and not an earlier player's.
+			achList.Clear();
 			for(int i =0;i<name_score.Length;i++){
-				// achList is never cleared, so a second fetch appends after the old entries and
-				// onAch reads the first response again.
 				achList.Add(name_score[i]);
 				string asd = i.ToString();
 				Debug.Log(achList[i]);

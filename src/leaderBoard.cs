@@ -83,7 +83,7 @@ public class leaderBoard : MonoBehaviour {
 				// Each row is 4 fields: name, level1, level2, total. A partial trailing row is
 				// dropped, so 10 fields give 2 rows.
 				for (int i = 0;i<name_score.Length/4;i++){
-					// The lists are never cleared, so opening the board again adds duplicate rows.
+					// The lists are cleared by LeaderBoardList.destroyLBList when the board is left.
 					leaderBoard_name.Add(name_score[0+i*4]);
 					leaderBoard_level1_score.Add(name_score[1+i*4]);
 					leaderBoard_level2_score.Add(name_score[2+i*4]);
