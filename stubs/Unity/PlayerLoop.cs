@@ -68,12 +68,12 @@ namespace UnityEngine {
 					}
 				}
 			}
-			foreach (AsyncOperation a in loads.ToList()) {
-				a.Step();
-			}
 			GUI.drawn.Clear();
 			foreach (MonoBehaviour b in Behaviours().Where(b => b.enabled)) {
 				Call(b, "OnGUI");
+			}
+			foreach (AsyncOperation a in loads.ToList()) {
+				a.Step();
 			}
 			foreach (Object o in destroys) {
 				o.destroyed = true;
