@@ -3,7 +3,9 @@
 // achievement flags, tab separated). It answers requests that arrive through a proxy, whatever
 // their host. Start: dotnet run --project stubs/GameServer -- --urls http://127.0.0.1:8080
 // [--players FILE]; the file defaults to players.txt beside the program.
-WebApplication app = WebApplication.CreateBuilder(args).Build();
+WebApplicationBuilder builder = WebApplication.CreateBuilder(args);
+builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+WebApplication app = builder.Build();
 string file = app.Configuration["players"] ?? Path.Combine(AppContext.BaseDirectory, "players.txt");
 object fileLock = new object();
 
