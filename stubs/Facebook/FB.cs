@@ -13,7 +13,7 @@ public delegate void InitDelegate();
 public delegate void HideUnityDelegate(bool isGameShown);
 public delegate void FacebookDelegate(FBResult result);
 
-public enum HttpMethod { GET, POST, DELETE }
+public enum HttpMethod { GET }
 
 public class FBResult {
 	public string Text { get; private set; }
@@ -54,7 +54,7 @@ public static class FB {
 		callback(new FBResult("{\"user_id\":\"" + UserId + "\"}"));
 	}
 
-	public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null) {
+	public static void API(string query, HttpMethod method, FacebookDelegate callback) {
 		if (me == null) {
 			callback(NotLoggedIn());
 		} else if (query.Contains("/picture")) {
