@@ -62,8 +62,8 @@ static class Program {
 				Type type = typeof(GameObject).Assembly.GetTypes().Concat(typeof(MainMenu).Assembly.GetTypes()).First(t => t.Name == name[0] && typeof(Component).IsAssignableFrom(t));
 				Component c = g.GetComponents<Component>().FirstOrDefault(k => k.GetType() == type) ?? g.AddComponent(type);
 				if (name.Length > 1) {
-					var field = type.GetField(name[1]);
-					var property = type.GetProperty(name[1]);
+					System.Reflection.FieldInfo field = type.GetField(name[1]);
+					System.Reflection.PropertyInfo property = type.GetProperty(name[1]);
 					if (field != null) {
 						field.SetValue(c, Value(field.FieldType, member[1]));
 					} else {

@@ -2,7 +2,6 @@
 // FixedUpdate, Update, coroutines, OnGUI, destroys) and the engine services the scripts call.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
