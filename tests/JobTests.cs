@@ -112,7 +112,7 @@ public class JobTests {
 	public void ShareLogsInThenOpensFeedDialog() {
 		string[] o = new Player { FbMe = Player.Asha }.Run("click guest;click share");
 		Assert.Contains("Logged in. ID: fb42", o[0]);
-		Assert.Contains("Facebook feed dialog: Sellanex T1 Prima Truck Racing", o[0]);
+		Assert.Matches("Facebook feed dialog: .* http://www.racegame.example/", o[0]);
 	}
 
 	[Fact]
