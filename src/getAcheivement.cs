@@ -79,6 +79,9 @@ public class getAcheivement : MonoBehaviour {
 		// if there are errors, print the error:
 		if (hs_post.error != null) {
 			print("There was an error posting the high score: " + hs_post.error);
+			// The menu is given back, with the error text, instead of staying behind the loading panel.
+			setui.active_panel(GameObject.Find("Canvas_MainMenu"),false);
+			NoConnection();
 		}
 		else{
 			// The response is tab separated. onAch reads indexes 0 to 8, so a reply with fewer

@@ -73,6 +73,9 @@ public class leaderBoard : MonoBehaviour {
 			// if there are errors, print the error:
 			if (hs_post.error != null) {
 				print("There was an error posting the high score: " + hs_post.error);
+				// The menu is given back, with the error text, instead of staying behind the loading panel.
+				setui.active_panel(GameObject.Find("Canvas_MainMenu"),false);
+				NoConnection();
 			}
 			else{
 			

@@ -5,7 +5,9 @@ using System.Diagnostics;
 /// session of its own, through the game server stand-in that the tests start once on loopback.
 /// </summary>
 public class Player {
-	static readonly Lazy<string> server = new Lazy<string>(StartServer);
+	static readonly Lazy<string> server = new Lazy<string>(() => StartServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "players.txt"))));
+	/// <summary>A server whose players file holds a row it cannot read: the network is up, each game page fails.</summary>
+	public static readonly Lazy<string> BrokenServer = new Lazy<string>(() => StartServer("1\tRavi\n"));
 	public const string Asha = "{\"id\":\"fb42\",\"name\":\"Asha\",\"email\":\"asha@example.com\",\"gender\":\"female\"}";
 	readonly string dir = Directory.CreateTempSubdirectory().FullName;
 	public string FbMe, FbDialog, Proxy = server.Value;
@@ -15,9 +17,9 @@ public class Player {
 		File.WriteAllLines(Path.Combine(dir, "prefs"), prefs);
 	}
 
-	static string StartServer() {
+	static string StartServer(string rows) {
 		string players = Path.GetTempFileName();
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "players.txt"), players, true);
+		File.WriteAllText(players, rows);
 		Process p = Process.Start(new ProcessStartInfo("dotnet", "GameServer.dll --urls http://127.0.0.1:0 --players " + players) { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true });
 		AppDomain.CurrentDomain.ProcessExit += (s, e) => p.Kill();
 		string line;

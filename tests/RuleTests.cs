@@ -85,12 +85,19 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void NoNetworkShowsErrorForAchievementsAndLeaderboard() {
+	public void NoNetworkOrServerErrorShowsErrorAndGivesMenuBack() {
 		string error = "text Canvas_MainMenu/MainMenuPanel/errorTxt: Unable To Connect To Internet !";
 		Player player = new Player("login_reg\tstring\ttrue", "myId\tstring\t1") { Proxy = "http://127.0.0.1:9" };
 		Assert.Contains(error, player.Run("click achievements;wait 2;show")[1]);
 		string[] o = player.Run("click leaderboard;wait 2;show");
 		Assert.Contains(error, o[1]);
 		Assert.Contains("panel Canvas_LB alpha=0", o[1]);
+		player.Proxy = Player.BrokenServer.Value;
+		o = player.Run("click achievements;wait 2;show;click leaderboard;wait 2;show");
+		foreach (string shown in new[] { o[1], o[2] }) {
+			Assert.Contains(error, shown);
+			Assert.Contains("panel Canvas_MainMenu alpha=1 interactable=True", shown);
+			Assert.Contains("panel Canvas_MainMenu/loading alpha=0", shown);
+		}
 	}
 }
