@@ -193,6 +193,8 @@ public class MainMenu : MonoBehaviour {
 
     public void startMyRace()
     {
+        // A load already under way is kept; a second press starts no other.
+        if (operation != null) { return; }
         audio.PlayOneShot(StartSnd);
         googleAnalytics.analytics.TrackEvent("MainMenu " + platform, "2_2_Modify truck", "startRace", 0);
         // Any level other than "level1" loads "level2", so an unknown name still starts the dirt
@@ -232,8 +234,8 @@ public class MainMenu : MonoBehaviour {
                 Debug.Log("loading progress: " + operation.progress);
 
             }
-            // Update starts jumpToLevel only when nn is exactly 1, so a second load in the same
-            // scene bumps nn to 2 and never activates.
+            // Update starts jumpToLevel only when nn is exactly 1; startMyRace starts one load a
+            // scene, so nn reaches 1 once.
             nn++;
             done = true;
             Debug.Log("load done");

@@ -51,7 +51,7 @@ public class JobTests {
 
 	[Fact]
 	public void SingleRaceLoadsChosenLevelTenSecondsAfterStart() {
-		string[] o = new Player().Run("click guest;click singleRace;wait 1.5;show;click level2;click startRace;wait 9;show;wait 2;show");
+		string[] o = new Player().Run("click guest;click singleRace;wait 1.5;show;click level2;click startRace;click startRace;wait 9;show;wait 2;show");
 		Assert.Contains("panel Canvas_MainMenu/selectTrack alpha=1 interactable=True", o[1]);
 		Assert.DoesNotContain("Loaded level", o[1]);
 		Assert.Contains("panel Canvas_MainMenu/loadingLevel alpha=1 interactable=True", o[2]);
