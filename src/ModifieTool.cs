@@ -30,15 +30,16 @@ public class ModifieTool : MonoBehaviour {
             changeColor(PlayerPrefs.GetString("MyColor").ToString());
         }
 
-        // The number is overwritten with "05" on every start, so the null check below always takes
-        // the first branch.
-        PlayerPrefs.SetString("myNum", "05");
+        // "05" is stored only when no number is; GetString never gives null, so the check below
+        // always takes the first branch.
+        if (PlayerPrefs.GetString("myNum").Length < 1) { PlayerPrefs.SetString("myNum", "05"); }
         if (PlayerPrefs.GetString("myNum") != null)
         {
             int outInt;
             // A failed parse leaves outInt 0; changeNumber ignores its argument and reads the
-            // input field text anyway.
+            // input field text, so the stored number is put in the field first.
             Int32.TryParse(PlayerPrefs.GetString("myNum"), out outInt);
+            GameObject.Find("Canvas_MainMenu/modifieCar/noPanel/InputField").GetComponent<UnityEngine.UI.InputField>().text = PlayerPrefs.GetString("myNum");
             changeNumber(outInt);
         }
         else 
@@ -207,8 +208,8 @@ public class ModifieTool : MonoBehaviour {
         GameObject.Find("TruckNo1").GetComponent<TextMesh>().text = number;
         GameObject.Find("TruckNo2").GetComponent<TextMesh>().text = number;
         GameObject.Find("TruckNo3").GetComponent<TextMesh>().text = number;
-        // Saved under "MyNum", a different key from the "myNum" read in Start.
-        PlayerPrefs.SetString("MyNum", number);
+        // Saved under "myNum", the key Start reads, so the number is restored next start.
+        PlayerPrefs.SetString("myNum", number);
     }
 
     public void changeName(string myName)

@@ -70,6 +70,7 @@ public class JobTests {
 		string[] next = player.Run("show");
 		Assert.Contains("material body RGBA(0.004, 0.690, 0.945, 1.000)", next[1]);
 		Assert.Contains("textmesh TruckName: Road King", next[1]);
+		Assert.Contains("textmesh TruckNo3: 42", next[1]);
 	}
 
 	[Fact]
