@@ -71,17 +71,17 @@ public class AcheivementList : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Index 0 is tinted at a top speed of 100 or more; indices 1 and 2 only at exactly 130 and
-	/// 150.
+	/// Indices 0, 1 and 2 are tinted at a top speed of 100, 120 and 130 or more, the tiers that
+	/// AchievementUnlock uses.
 	/// </summary>
 	public void  checkAch(float num,GameObject obj){
 		if( PlayerPrefs.GetInt("Top Speed") >= 100 && num==0f){
 			obj.GetComponent<UnityEngine.UI.Image>().color = Color.green;
 		}
-		if( PlayerPrefs.GetInt("Top Speed") == 130 && num==1f){
+		if( PlayerPrefs.GetInt("Top Speed") >= 120 && num==1f){
 			obj.GetComponent<UnityEngine.UI.Image>().color = Color.green;
 		}
-		if( PlayerPrefs.GetInt("Top Speed") == 150 && num==2f){
+		if( PlayerPrefs.GetInt("Top Speed") >= 130 && num==2f){
 			obj.GetComponent<UnityEngine.UI.Image>().color = Color.green;
 		}
 		if( PlayerPrefs.GetString("Hat Trick")=="true"  && num==3f){

@@ -87,6 +87,7 @@ public class JobTests {
 	public void AchievementListTintsEarnedRowsAndIsDestroyed() {
 		string[] o = new Player("Top Speed\tint\t130").Run("send container_Ach GetAcheivementList;show;send container_Ach destroyAchList;show");
 		Assert.Contains("image Canvas_Ach/container_Ach/container_Ach item at (1,2) RGBA(0.000, 1.000, 0.000, 1.000)", o[1]);
+		Assert.Contains("image Canvas_Ach/container_Ach/container_Ach item at (2,3) RGBA(0.000, 1.000, 0.000, 1.000)", o[1]);
 		Assert.Contains("image Canvas_Ach/container_Ach/container_Ach item at (8,9) RGBA(1.000, 1.000, 1.000, 1.000)", o[1]);
 		Assert.Contains("rect Canvas_Ach/container_Ach/container_Ach item at (9,10) min=(-100.0, -250.0) max=(100.0, -200.0)", o[1]);
 		Assert.DoesNotContain("container_Ach item", o[2]);

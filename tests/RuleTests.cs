@@ -31,9 +31,9 @@ public class RuleTests {
 
 	[Fact]
 	public void ListTintsOnlyTheRowsWhoseRuleHolds() {
-		string[] o = new Player("Top Speed\tint\t150", "Pro\tint\t25", "Clocked In\tint\t7199", "Hat Trick\tstring\ttrue", "Clean Race\tstring\ttrue").Run("send container_Ach GetAcheivementList;show");
+		string[] o = new Player("Top Speed\tint\t120", "Pro\tint\t25", "Clocked In\tint\t7199", "Hat Trick\tstring\ttrue", "Clean Race\tstring\ttrue").Run("send container_Ach GetAcheivementList;show");
 		string green = "RGBA(0.000, 1.000, 0.000, 1.000)", white = "RGBA(1.000, 1.000, 1.000, 1.000)";
-		string[] expected = { green, white, green, green, white, white, green, white, green, white };
+		string[] expected = { green, green, white, green, white, white, green, white, green, white };
 		for (int i = 0; i < expected.Length; i++) {
 			Assert.Contains("container_Ach item at (" + i + "," + (i + 1) + ") " + expected[i], o[1]);
 		}
