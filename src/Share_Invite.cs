@@ -22,6 +22,8 @@ public class Share_Invite : MonoBehaviour {
 	public string FeedReference = string.Empty;
 	private Dictionary<string,string[]> FeedProperties = new Dictionary<string,string[]>();
 	public string score = "100";
+	// Failed /me requests sent again in a row; each login starts the count afresh.
+	int meRetries = 0;
 	void Start () {
 		// Stays disabled until FB.Init calls SetInit, so no frame logic runs before the SDK is
 		// ready.
@@ -81,15 +83,15 @@ public class Share_Invite : MonoBehaviour {
 	void OnLoggedIn_post() {
 		Util.Log("Logged in. ID: " + FB.UserId);
 		// Request player info
+		meRetries = 0;
 		FB.API("/me", HttpMethod.GET, APICallback_post);
 	}
 	void APICallback_post(FBResult result) {
 		if (result.Error != null)
 		{
 			Util.LogError(result.Error);
-			// On error the same request is sent again with no limit. It keeps retrying while the
-			// failure lasts.
-			FB.API("/me", HttpMethod.GET, APICallback_post);
+			// On error the same request is sent again, at most three times in a row.
+			if (meRetries++ < 3) { FB.API("/me", HttpMethod.GET, APICallback_post); }
 			return;
 		}	
 		CallFBFeed();
@@ -139,14 +141,15 @@ public class Share_Invite : MonoBehaviour {
 		Util.Log("Logged in. ID: " + FB.UserId);
 		status += "login ID";
 		// Request player info
+		meRetries = 0;
 		FB.API("/me", HttpMethod.GET, APICallback_invite);
 	}
 	void APICallback_invite(FBResult result) {
 		if (result.Error != null)
 		{
 			Util.LogError(result.Error);
-			// Retries with no limit, the same as the share path.
-			FB.API("/me", HttpMethod.GET, APICallback_invite);
+			// Retries at most three times in a row, the same as the share path.
+			if (meRetries++ < 3) { FB.API("/me", HttpMethod.GET, APICallback_invite); }
 			return;
 		}	
 		CallAppRequestAsFriendSelector();
@@ -161,10 +164,9 @@ public class Share_Invite : MonoBehaviour {
 	}
 	void appRequestCallback(FBResult result) {
 		Util.Log("appRequestCallback");
-		// A response with no parseable text makes Deserialize give null, and TryGetValue would
-		// then throw.
+		// A response with no parseable text gives an empty dictionary, so neither key is found.
 		if (result != null) {
-			var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
+			var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 			object obj = 0;
 			if (responseObject.TryGetValue ("cancelled", out obj)) {
 				Util.Log ("Request cancelled");

@@ -12,6 +12,8 @@ public class testFbLogin : MonoBehaviour {
 	/// </summary>
 	private static Dictionary<string, string> profile = null;
 	Texture mypic;
+	// Failed /me and picture requests sent again; each login starts the count afresh.
+	int retries = 0;
 	
 	public float ChallengeDisplayTime;
 	private string popupMessage = null;
@@ -138,6 +140,7 @@ public class testFbLogin : MonoBehaviour {
 		
 		// Reqest player info and profile picture
 		status+="permission";
+		retries = 0;
 		FB.API("/me", HttpMethod.GET, APICallback);
 		LoadPictureAPI(Util.GetPictureURL("me", 128, 128), MyPictureCallback);
 	}
@@ -150,8 +153,8 @@ public class testFbLogin : MonoBehaviour {
 		if (result.Error != null)
 		{
 			Util.LogError(result.Error);
-			// Let's just try again
-			FB.API("/me", HttpMethod.GET, APICallback);
+			// Let's just try again, at most three times
+			if (retries++ < 3) { FB.API("/me", HttpMethod.GET, APICallback); }
 			return;
 		}
 		
@@ -169,8 +172,8 @@ public class testFbLogin : MonoBehaviour {
 		Util.Log("MyPictureCallback");
 		
 		if(texture == null){
-			// Let's just try again
-			LoadPictureAPI(Util.GetPictureURL("me", 128, 128), MyPictureCallback);
+			// Let's just try again, at most three times
+			if (retries++ < 3) { LoadPictureAPI(Util.GetPictureURL("me", 128, 128), MyPictureCallback); }
 			return;
 		}
 		
@@ -205,7 +208,8 @@ public class testFbLogin : MonoBehaviour {
 	{
 		WWW www = new WWW(url);
 		yield return www;
-		callback(www.texture);
+		// A failed download gives null, not a placeholder texture.
+		callback(www.error == null ? www.texture : null);
 	}
 	
 	/***************************************** Invite Request **************************************************/
@@ -220,9 +224,8 @@ public class testFbLogin : MonoBehaviour {
 		
 		if (result != null)
 		{
-			// responseObject is null if the text is not a JSON object, and TryGetValue then
-			// throws.
-			var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
+			// responseObject is empty if the text is not a JSON object, so neither key is found.
+			var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 			
 			object obj = 0;
 			// "cancelled" is checked first; a response with neither key leaves status unchanged.
