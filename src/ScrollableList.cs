@@ -13,7 +13,7 @@ public class ScrollableList : MonoBehaviour {
         RectTransform containerRectTransform = gameObject.GetComponent<RectTransform>();
 
         //calculate the width and height of each child item.
-        float item_width = containerRectTransform.rect.width / columnCount + 10;
+        float item_width = containerRectTransform.rect.width / columnCount;
         float ratio = item_width / rowRectTransform.rect.width;
         // Height scales with the prefab's aspect ratio, so a 100x50 prefab at width 160 becomes 80
         // tall.

@@ -164,7 +164,7 @@ public class JobTests {
 	[Fact]
 	public void ScrollableListsLayOutRows() {
 		string[] o = new Player().Run("show");
-		Assert.Contains("rect Canvas_Ach/container/container item at (2,3) min=(-80.0, -127.5) max=(90.0, -42.5)", o[1]);
+		Assert.Contains("rect Canvas_Ach/container/container item at (2,3) min=(-80.0, -120.0) max=(80.0, -40.0)", o[1]);
 		Assert.Contains("text Canvas_Ach/container/container item at (2,3)/label: 2", o[1]);
 		Assert.Contains("rect Canvas_Ach/AchCon min=(-150.0, -225.0) max=(150.0, 225.0) local=(0.0, -110.0, 0.0) rotation=(0.000, 0.000, 0.707, 0.707)", o[1]);
 		Assert.Contains("rect Canvas_Ach/AchCon/AchCon item at (2,3) min=(-150.0, -225.0) max=(150.0, -75.0)", o[1]);
