@@ -15,7 +15,7 @@ public class getAcheivement : MonoBehaviour {
 
 	Ifunctions setui;
 
-	private string leader_board_Url = "http://nornedor.example/Demo/T1/get_achievement.php?";
+	private string achievement_Url = "http://nornedor.example/Demo/T1/get_achievement.php?";
 	private string secretKey = "YOUR_SECRET_KEY";
 
 	List<string> achList = new List<string>();
@@ -67,11 +67,11 @@ public class getAcheivement : MonoBehaviour {
 		StartCoroutine(AcheivementRequest());
 	}
 	IEnumerator AcheivementRequest(){
-		string leaderB = PlayerPrefs.GetString("myId");
+		string myId = PlayerPrefs.GetString("myId");
 		// The hash is computed but never added to the URL.
-		string hash = Md5Sum(leaderB + secretKey);
-		string url = leader_board_Url + 
-				"id=" + WWW.EscapeURL(leaderB);
+		string hash = Md5Sum(myId + secretKey);
+		string url = achievement_Url + 
+				"id=" + WWW.EscapeURL(myId);
 
 		WWW hs_post = new WWW(url);
 
@@ -86,15 +86,14 @@ public class getAcheivement : MonoBehaviour {
 		else{
 			// The response is tab separated. onAch reads indexes 0 to 8, so a reply with fewer
 			// than 9 fields throws there.
-			string[] name_score = hs_post.text.Split("\t"[0]);
+			string[] flags = hs_post.text.Split('\t');
 			
-			Debug.Log(name_score[0]);
+			Debug.Log(flags[0]);
 
 			// Cleared first, so onAch reads this response and not an earlier player's.
 			achList.Clear();
-			for(int i =0;i<name_score.Length;i++){
-				achList.Add(name_score[i]);
-				string asd = i.ToString();
+			for(int i =0;i<flags.Length;i++){
+				achList.Add(flags[i]);
 				Debug.Log(achList[i]);
 			}
 			onAch();

@@ -79,7 +79,7 @@ public class leaderBoard : MonoBehaviour {
 			}
 			else{
 			
-			string[] name_score = hs_post.text.Split("\t"[0]);
+			string[] name_score = hs_post.text.Split('\t');
 			
 			Debug.Log(name_score[0]);
 				
@@ -114,7 +114,6 @@ public class leaderBoard : MonoBehaviour {
 		Debug.Log("MY SCORE" + PlayerPrefs.GetString("myId") + " ");
 		string myId = PlayerPrefs.GetString("myId");
 		string get_score_Url = "http://nornedor.example/Demo/T1/get_score.php?";
-		string leaderB = "AAA";
 		string hash = Md5Sum(myId + secretKey);
 		string url = get_score_Url +
 			"id=" + WWW.EscapeURL(myId);
@@ -129,7 +128,7 @@ public class leaderBoard : MonoBehaviour {
 		}
 		else {		
 			// Expects at least 5 fields: rank, name, level1, level2, total. Fewer throws here.
-			string[] name_score = hs_post.text.Split("\t"[0]);
+			string[] name_score = hs_post.text.Split('\t');
 			Debug.Log(hs_post.text);
 			GameObject.Find("Canvas_LB/userScore/rank").GetComponent<Text>().text = name_score[0];
 			GameObject.Find("Canvas_LB/userScore/username").GetComponent<Text>().text = name_score[1];
