@@ -34,29 +34,29 @@ public class HoriScrollableList : MonoBehaviour {
 		// The rotation leaves the local rect unchanged, so the positions below are still computed
 		// as a vertical list.
 		containerRectTransform.transform.Rotate (0f, 0f, 90f);
-		int x = 0;
+		int j = 0;
 		for (int i = 0; i < itemCount; i++) {
 			// this is used instead of a double for loop because itemCount may not fit perfectly into the rows/columns
 			if (i % columnCount == 0) {
-				x++;
+				j++;
 			}
 			
 			// create a new item, name it, and set the parent 
 			GameObject newItem = Instantiate(itemPrefab) as GameObject;
-			newItem.name = gameObject.name + " item at (" + i + "," + x + ")";
+			newItem.name = gameObject.name + " item at (" + i + "," + j + ")";
 			newItem.transform.parent = gameObject.transform;
 			
 			RectTransform rectTransform = newItem.GetComponent<RectTransform> ();
 			
 			// move and size the new item
-			float y = -containerRectTransform.rect.width / 2 + width * (i % columnCount);
-			// x is a 1-based row number, so the first item ends one row height below the top.
-			float z = containerRectTransform.rect.height / 2 - height * x;
-			rectTransform.offsetMin = new Vector2(y, z);
+			float x = -containerRectTransform.rect.width / 2 + width * (i % columnCount);
+			// j is a 1-based row number, so the first item ends one row height below the top.
+			float y = containerRectTransform.rect.height / 2 - height * j;
+			rectTransform.offsetMin = new Vector2(x, y);
 			
-			y = rectTransform.offsetMin.x + width;
-			z = rectTransform.offsetMin.y + height;
-			rectTransform.offsetMax = new Vector2(y, z);
+			x = rectTransform.offsetMin.x + width;
+			y = rectTransform.offsetMin.y + height;
+			rectTransform.offsetMax = new Vector2(x, y);
 			
 			// Runs on every pass and moves AchCon to (0, -110).
 			GameObject.Find ("AchCon").transform.localPosition = new Vector2 (0, -110);

@@ -58,14 +58,14 @@ public class LeaderBoardList : MonoBehaviour {
 			listRow.transform.GetChild (5).GetComponent<Text>().text = lbScript.leaderBoard_total_score [i];
 
 			//adjust the min and max position in the container for the item so that they fit appropriately
-			RectTransform rowRectTransform2 = listRow.GetComponent<RectTransform>();
+			RectTransform rectTransform = listRow.GetComponent<RectTransform>();
 
-			float minX = -containerRectTransform.rect.width / 2 + width * (i % columnCount);
-			float minY = containerRectTransform.rect.height / 2 - height * j;
-			rowRectTransform2.offsetMin = new Vector2(minX, minY);
-			minX = rowRectTransform2.offsetMin.x + width;
-			minY = rowRectTransform2.offsetMin.y + height;
-			rowRectTransform2.offsetMax = new Vector2(minX, minY);
+			float x = -containerRectTransform.rect.width / 2 + width * (i % columnCount);
+			float y = containerRectTransform.rect.height / 2 - height * j;
+			rectTransform.offsetMin = new Vector2(x, y);
+			x = rectTransform.offsetMin.x + width;
+			y = rectTransform.offsetMin.y + height;
+			rectTransform.offsetMax = new Vector2(x, y);
 			GameObject.Find("container_lb").transform.localPosition= new Vector2(0,-50);
 		}
 
