@@ -23,11 +23,11 @@ public class ModifieTool : MonoBehaviour {
         if (PlayerPrefs.GetString("MyColor").Length < 1)
         {
             PlayerPrefs.SetString("MyColor", "col1");
-            changeColor(PlayerPrefs.GetString("MyColor").ToString());
+            changeColor(PlayerPrefs.GetString("MyColor"));
         }
         else
         {
-            changeColor(PlayerPrefs.GetString("MyColor").ToString());
+            changeColor(PlayerPrefs.GetString("MyColor"));
         }
 
         // "05" is stored only when no number is; GetString never gives null, so the check below
@@ -51,8 +51,8 @@ public class ModifieTool : MonoBehaviour {
         // the default name.
         if (PlayerPrefs.GetString("myName").Length > 1)
         {
-            GameObject.Find("Canvas_MainMenu/modifieCar/teamPanel/InputField").GetComponent<UnityEngine.UI.InputField>().text = PlayerPrefs.GetString("myName").ToString();
-            changeName(PlayerPrefs.GetString("myName").ToString());
+            GameObject.Find("Canvas_MainMenu/modifieCar/teamPanel/InputField").GetComponent<UnityEngine.UI.InputField>().text = PlayerPrefs.GetString("myName");
+            changeName(PlayerPrefs.GetString("myName"));
         }
         else 
         {
@@ -127,62 +127,62 @@ public class ModifieTool : MonoBehaviour {
         GameObject colorBtn = GameObject.Find("Canvas_MainMenu/modifieCar/colorPanel/Button_d");
         // Every material in colorMaterial gets the same colour; an unknown name leaves all
         // materials unchanged.
-        foreach (Material i in colorMaterial)
+        foreach (Material material in colorMaterial)
         {
             if (mycolor == "col1")
             {
                 
-                i.color = ColorX.FromHex("ff0000");
+                material.color = ColorX.FromHex("ff0000");
                 colorBtn.GetComponent<UnityEngine.UI.Image>().color = ColorX.FromHex("ff0000");
                  
             }
             else if(mycolor == "col2")
             {
                 
-                i.color = ColorX.FromHex("92d050");
+                material.color = ColorX.FromHex("92d050");
                 colorBtn.GetComponent<UnityEngine.UI.Image>().color = ColorX.FromHex("92d050");
                 
             }
             else if(mycolor == "col3")
             {
 
-                i.color = ColorX.FromHex("808080");
+                material.color = ColorX.FromHex("808080");
                 colorBtn.GetComponent<UnityEngine.UI.Image>().color = ColorX.FromHex("808080");
 
             }
             else if (mycolor == "col4")
             {
 
-                i.color = ColorX.FromHex("e26b0a");
+                material.color = ColorX.FromHex("e26b0a");
                 colorBtn.GetComponent<UnityEngine.UI.Image>().color = ColorX.FromHex("e26b0a");
 
             }
             else if (mycolor == "col5")
             {
 
-                i.color = ColorX.FromHex("01b0f1");
+                material.color = ColorX.FromHex("01b0f1");
                 colorBtn.GetComponent<UnityEngine.UI.Image>().color = ColorX.FromHex("01b0f1");
 
             }
             else if (mycolor == "col6")
             {
 
-                i.color = ColorX.FromHex("010101");
+                material.color = ColorX.FromHex("010101");
                 colorBtn.GetComponent<UnityEngine.UI.Image>().color = ColorX.FromHex("010101");
 
             }
             else if (mycolor == "purple")
             {
-                i.color = ColorX.FromHex("8937e5");
+                material.color = ColorX.FromHex("8937e5");
                 
             }
             else if (mycolor == "black")
             {
-                i.color = ColorX.FromHex("000000");
+                material.color = ColorX.FromHex("000000");
             }
             else if (mycolor == "pink")
             {
-                i.color = ColorX.FromHex("e45ad9");
+                material.color = ColorX.FromHex("e45ad9");
 
             }
         }
@@ -192,8 +192,8 @@ public class ModifieTool : MonoBehaviour {
     {
         if (PlayerPrefs.GetString("myName").Length > 1)
         {
-            GameObject.Find("Canvas_MainMenu/modifieCar/teamPanel/InputField").GetComponent<UnityEngine.UI.InputField>().text = PlayerPrefs.GetString("myName").ToString();
-            changeName(PlayerPrefs.GetString("myName").ToString());
+            GameObject.Find("Canvas_MainMenu/modifieCar/teamPanel/InputField").GetComponent<UnityEngine.UI.InputField>().text = PlayerPrefs.GetString("myName");
+            changeName(PlayerPrefs.GetString("myName"));
         }
         else
         {
