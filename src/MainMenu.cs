@@ -234,16 +234,16 @@ public class MainMenu : MonoBehaviour {
                 Debug.Log("loading progress: " + operation.progress);
 
             }
-            // Update starts jumpToLevel only when nn is exactly 1; startMyRace starts one load a
-            // scene, so nn reaches 1 once.
-            nn++;
+            // Update starts jumpToLevel only when loadsDone is exactly 1; startMyRace starts one
+            // load a scene, so loadsDone reaches 1 once.
+            loadsDone++;
             done = true;
             Debug.Log("load done");
         
         
     }
 
-    private int nn = 0;
+    private int loadsDone = 0;
 
     void Update()
     {   
@@ -253,7 +253,7 @@ public class MainMenu : MonoBehaviour {
             backBtn();
         }
         // done is cleared at once so jumpToLevel starts a single time per finished load.
-        if (done && nn == 1)
+        if (done && loadsDone == 1)
         {
             done = false;
             GameObject.Find("Canvas_MainMenu/loadingLevel/Text").GetComponent<Animation>().Play();

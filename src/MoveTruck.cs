@@ -14,7 +14,7 @@ public class MoveTruck : MonoBehaviour
     void Update()
     {        
         RaycastHit hit;
-        // rotating is set here but no shown code reads it.
+        // rotating is set here but nothing reads it.
         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
         {
             if (hit.transform.gameObject.name == "truck") 
