@@ -38,7 +38,7 @@ public class Ifunctions : MonoBehaviour, IPanel<GameObject, bool>, IAnim<GameObj
 	/// the clip starts. Other clip names only play.
 	/// </summary>
 	public void fade_panel (GameObject obj, String animName) {  
-		obj.gameObject.GetComponent<Animation>().Play(animName);
+		obj.GetComponent<Animation>().Play(animName);
 		if (animName=="fadeIn" || animName=="alpha1") {		
 			active_panel(obj);
 		}

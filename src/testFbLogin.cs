@@ -214,7 +214,6 @@ public class testFbLogin : MonoBehaviour {
 	
 	/***************************************** Invite Request **************************************************/
 	private void onChallengeClicked(){
-		FacebookDelegate appRequestCallback = this.appRequestCallback;
 		// Passing no recipients leaves the choice of friends to the dialog.
 		FB.AppRequest("Come play this great game!",null,null,null,null,"",string.Empty,appRequestCallback);
 	}

@@ -58,8 +58,6 @@ namespace UnityEngine {
 			PlayerLoop.roots.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
-
 		/// <summary>By name, or by path: "a/b" finds b whose parent is a, anywhere in the scene.</summary>
 		public static GameObject Find(string path) {
 			string[] names = path.Split('/');
