@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>One test a job of ../shared/JOBS.md, in its order.</summary>
+/// <summary>One test for each thing a player does, from the menu scene on.</summary>
 public class JobTests {
 	const string Menu = "panel Canvas_MainMenu alpha=1 interactable=True";
 	const string ToTruck = "click guest;click singleRace;wait 1.5;click level1;";

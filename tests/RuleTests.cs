@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The rules, branches and error paths that the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths that a player's steps rest on.</summary>
 public class RuleTests {
 	const string ToTruck = "click guest;click singleRace;wait 1.5;click level2;";
 
